@@ -11,7 +11,7 @@ public static class BoltNetwork
 public static class GameSetup
 {
     public enum GameTypes { Standard, Creative }
-    public enum DifficultyModes { Peaceful, Normal, Hard }
+    public enum DifficultyModes { Normal }
 
     public static GameTypes GameType;
 
