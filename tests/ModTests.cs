@@ -114,7 +114,7 @@ public class ModTests
     }
 
     [Fact]
-    public void ASpawnSetupThatThrowsIsLoggedAndTheGamesOwnSetupRuns()
+    public void ASpawnSetupThatThrowsIsLoggedAndNothingIsThrownOut()
     {
         var controller = StartGame();
         MoreEnemiesMain.MoreEnemiesBool = true;
