@@ -55,7 +55,7 @@ while ((line = Console.ReadLine()) != null)
                 break;
             case "state":
                 Console.WriteLine($"new game: {TitleScreen.NewGame?.ToString() ?? "none"}, perma-death {Cheats.PermaDeath}");
-                Console.WriteLine($"trees: {trees.Count(t => t.enabled)} standing, {trees.Count(t => !t.enabled)} cut, "
+                Console.WriteLine($"trees: {trees.Count(t => t.enabled && t.CurrentView)} standing, {trees.Count(t => !t.enabled)} cut, "
                     + $"{GameObject.FindObjectsOfType<LOD_Stump>().Length} stumps, {trees.Count(t => t.DontSpawn)} DontSpawn, "
                     + $"{GameObject.FindObjectOfType<TreeLodGrid>()?.Regrown.Count ?? 0} registered, "
                     + $"{GameObject.FindObjectsOfType<CoopTreeId>().Count(c => c.Regrown)} regrown through CoopTreeId");

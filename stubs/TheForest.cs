@@ -82,7 +82,7 @@ public class LOD_Trees : MonoBehaviour
 
     public void RefreshLODs()
     {
-        if (enabled && !CurrentView)
+        if (enabled && !DontSpawn && !CurrentView)
             CurrentView = new GameObject("tree view");
     }
 

@@ -140,7 +140,7 @@ public class ModTests
         Assert.Contains("Tree regrowth: 1/1", Frame(mod: "TreeRespawn", button: "respawn"));
         Assert.Equal("", Frame(mod: "TreeRespawn", button: "respawn"));
         Assert.Empty(GameObject.FindObjectsOfType<LOD_Stump>());
-        Assert.All(trees.Take(5), t => Assert.True(t.DontSpawn && !t.GetComponent<CoopTreeId>().Regrown));
+        Assert.All(trees.Take(5), t => Assert.True(!t.DontSpawn && !t.GetComponent<CoopTreeId>().Regrown));
 
         BoltNetwork.isRunning = true;
         trees[7].Cut();

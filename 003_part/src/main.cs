@@ -52,10 +52,10 @@ namespace TreeRespawn
                         {
                             cTree.RegrowTree();
                         }
-
-                        // Allow the tree to spawn again
-                        destroyedTree.DontSpawn = false;
                     }
+
+                    // Allow the tree to spawn again
+                    destroyedTree.DontSpawn = false;
                     destroyedTree.enabled = true;
 
                     // Show the tree again
