@@ -139,6 +139,6 @@ namespace TheForest.Utils
 
 namespace TheForest.Mannequins
 {
-    // 001 names this namespace and uses nothing from it
+    // horde_mode names this namespace and uses nothing from it
     public static class Mannequin { }
 }

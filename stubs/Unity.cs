@@ -159,6 +159,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    // 001 names this namespace and uses nothing from it
+    // horde_mode names this namespace and uses nothing from it
     public static class SceneManager { }
 }
